@@ -1,0 +1,31 @@
+// Stand-in for BrightIdeasSoftware.ObjectListView (not served here): a ListView that shows
+// objects, one row each, a column per property named by the column's Name.
+using System;
+using System.Collections;
+using System.Linq;
+using System.Windows.Forms;
+
+namespace BrightIdeasSoftware
+{
+	public class ObjectListView : ListView
+	{
+		public event EventHandler SelectionChanged;
+
+		public object SelectedObject => SelectedItems.Count > 0 ? SelectedItems[0].Tag : null;
+
+		public void SetObjects(IEnumerable objects)
+		{
+			Items.Clear();
+			foreach (object item in objects)
+			{
+				Items.Add(new ListViewItem(Columns.Cast<ColumnHeader>().Select(c => Convert.ToString(item.GetType().GetProperty(c.Name).GetValue(item, null))).ToArray()) { Tag = item });
+			}
+		}
+
+		protected override void OnSelectedIndexChanged(EventArgs e)
+		{
+			base.OnSelectedIndexChanged(e);
+			SelectionChanged?.Invoke(this, e);
+		}
+	}
+}
