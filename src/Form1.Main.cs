@@ -39,7 +39,7 @@ namespace LanmeLin
 			InitializeComponent();
 			Directory.CreateDirectory(tempFolderPath);
 			licenseStatus = software_activation() ? StringDecoder.StringTable.Get(24994) : StringDecoder.StringTable.Get(18260);
-			Text = product.pd_title + " (" + licenseStatus + ")";
+			Text = product.pd_title;
 		}
 
 		private void OnOpenClick(object sender, EventArgs e)

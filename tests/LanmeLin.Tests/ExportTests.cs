@@ -98,13 +98,17 @@ public class ExportTests
 	}
 
 	[Fact]
-	public void HtmlWritesHeadersAndBody()
+	public void HtmlWritesHeadersAndBodyAndTheWindowStillBrowses()
 	{
 		using (LanmeLin.Form1 form = Helper.Start(Helper.SampleMailbox()))
 		{
 			string html = File.ReadAllText(Helper.Export(form, "HTML", "Inbox") + "/Inbox/Html mail.html");
 			Assert.Contains("From: Ann Lee &lt;ann@example.com&gt;<br/>To: bob@example.com<br/>Subject: Html mail", html);
 			Assert.Contains("<p>Hi <b>there</b></p>", html);
+
+			form.folderTree.SelectedNode = Helper.Node(form, "Inbox");
+			form.mailList.Items[2].Selected = true;
+			Assert.Contains("<pre>a &lt; b</pre>", File.ReadAllText(form.tempFolderPath + "preview.htm"));
 		}
 	}
 
