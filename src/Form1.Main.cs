@@ -75,7 +75,6 @@ namespace LanmeLin
 			foreach (FolderInfo folder in parent.GetSubFolders())
 			{
 				TreeNode node = nodes.Add(folder.DisplayName);
-				node.Tag = folder;
 				folderList.Add(new clsFolderList { TreeNode = node, folderInfo = folder });
 				AddFolderNodes(folder, node.Nodes);
 			}
@@ -83,7 +82,7 @@ namespace LanmeLin
 
 		private void OnFolderSelected(object sender, TreeViewEventArgs e)
 		{
-			mailList.SetObjects(((FolderInfo)e.Node.Tag).GetContents().Select(info => new ExMailHeaderClass(loadedPstFile.ExtractMessage(info), info)).ToList());
+			mailList.SetObjects(folderList.First(f => f.TreeNode == e.Node).folderInfo.GetContents().Select(info => new ExMailHeaderClass(loadedPstFile.ExtractMessage(info), info)).ToList());
 		}
 
 		private void ShowMailPreview(ExMailHeaderClass mailHeader)
