@@ -55,9 +55,9 @@ namespace LanmeLin
 			mailList.FullRowSelect = true;
 			mailList.MultiSelect = false;
 			mailList.Dock = DockStyle.Fill;
-			mailList.Columns.Add("Subject", "Subject", 300);
-			mailList.Columns.Add("Sender", "From", 180);
-			mailList.Columns.Add("Date", "Date", 140);
+			mailList.Columns.Add(new BrightIdeasSoftware.OLVColumn { AspectName = "Subject", Text = "Subject", Width = 300 });
+			mailList.Columns.Add(new BrightIdeasSoftware.OLVColumn { AspectName = "Sender", Text = "From", Width = 180 });
+			mailList.Columns.Add(new BrightIdeasSoftware.OLVColumn { AspectName = "Date", Text = "Date", Width = 140 });
 			mailList.SelectionChanged += OnMailListSelectionChanged;
 			previewBrowser.Dock = DockStyle.Bottom;
 			previewBrowser.Height = 300;

@@ -96,7 +96,7 @@ namespace LanmeLin
 			else
 				body = "<pre>" + WebUtility.HtmlEncode(message.Body) + "</pre>";
 			string page = tempFolderPath + "preview.htm";
-			File.WriteAllText(page, "<!doctype html><html><head><meta charset='utf-8'></head><body><p><b>From:</b> " + WebUtility.HtmlEncode(message.SenderName + " <" + message.SenderEmailAddress + ">") + "<br/><b>To:</b> " + WebUtility.HtmlEncode(message.DisplayTo) + "<br/><b>Subject:</b> " + WebUtility.HtmlEncode(message.Subject) + "<br/><b>Date:</b> " + message.DeliveryTime + "</p><hr/>" + body + "</body></html>", Encoding.UTF8);
+			File.WriteAllText(page, "<!doctype html><!-- saved from url=(0014)about:internet -->\r\n<html><head><meta charset='utf-8'></head><body><p><b>From:</b> " + WebUtility.HtmlEncode(message.SenderName + " <" + message.SenderEmailAddress + ">") + "<br/><b>To:</b> " + WebUtility.HtmlEncode(message.DisplayTo) + "<br/><b>Subject:</b> " + WebUtility.HtmlEncode(message.Subject) + "<br/><b>Date:</b> " + message.DeliveryTime + "</p><hr/>" + body + "</body></html>", Encoding.UTF8);
 			previewBrowser.Url = new Uri(page);
 		}
 
@@ -137,9 +137,15 @@ namespace LanmeLin
 		// A new .pst in the output folder, not overwriting one there.
 		private string getPSTPath(string folder)
 		{
-			string path = Path.Combine(folder, "Mailbox.pst");
+			return UniquePath(Path.Combine(folder, "Mailbox.pst"));
+		}
+
+		// The path, or while a file is there, the path with " (n)" before its extension.
+		private static string UniquePath(string path)
+		{
+			string first = path;
 			for (int i = 1; File.Exists(path); i++)
-				path = Path.Combine(folder, "Mailbox (" + i + ").pst");
+				path = Path.Combine(Path.GetDirectoryName(first), Path.GetFileNameWithoutExtension(first) + " (" + i + ")" + Path.GetExtension(first));
 			return path;
 		}
 

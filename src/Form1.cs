@@ -220,7 +220,7 @@ namespace LanmeLin
 											try
 											{
 												MapiMessage message = loadedPstFile.ExtractMessage(messageInfo);
-												string text = message.Subject.Replace(StringDecoder.StringTable.Get(8160), StringDecoder.StringTable.Get(1772)).Replace(StringDecoder.StringTable.Get(30222), StringDecoder.StringTable.Get(1772)).Replace(StringDecoder.StringTable.Get(30240), StringDecoder.StringTable.Get(1772))
+												string text = (message.Subject ?? "").Replace(StringDecoder.StringTable.Get(8160), StringDecoder.StringTable.Get(1772)).Replace(StringDecoder.StringTable.Get(30222), StringDecoder.StringTable.Get(1772)).Replace(StringDecoder.StringTable.Get(30240), StringDecoder.StringTable.Get(1772))
 													.Replace(StringDecoder.StringTable.Get(2710), StringDecoder.StringTable.Get(1772));
 												if (selectedFormat == StringDecoder.StringTable.Get(10480))
 												{
@@ -228,7 +228,7 @@ namespace LanmeLin
 													{
 														MapiContact contact = new MapiContact();
 														contact = (MapiContact)message.ToMapiMessageItem();
-														contact.Save(urlPath + StringDecoder.StringTable.Get(30222) + text + StringDecoder.StringTable.Get(30742), ContactSaveFormat.VCard);
+														contact.Save(UniquePath(urlPath + StringDecoder.StringTable.Get(30222) + text + StringDecoder.StringTable.Get(30742)), ContactSaveFormat.VCard);
 													}
 													catch
 													{
@@ -240,7 +240,7 @@ namespace LanmeLin
 													{
 														MapiCalendar calendar = new MapiCalendar();
 														calendar = (MapiCalendar)message.ToMapiMessageItem();
-														calendar.Save(urlPath + StringDecoder.StringTable.Get(30222) + text + StringDecoder.StringTable.Get(30754), AppointmentSaveFormat.Ics);
+														calendar.Save(UniquePath(urlPath + StringDecoder.StringTable.Get(30222) + text + StringDecoder.StringTable.Get(30754)), AppointmentSaveFormat.Ics);
 													}
 													catch
 													{
@@ -250,7 +250,7 @@ namespace LanmeLin
 												{
 													try
 													{
-														message.Save(urlPath + StringDecoder.StringTable.Get(30222) + text + StringDecoder.StringTable.Get(30766));
+														message.Save(UniquePath(urlPath + StringDecoder.StringTable.Get(30222) + text + StringDecoder.StringTable.Get(30766)));
 													}
 													catch
 													{
@@ -351,9 +351,9 @@ namespace LanmeLin
 												MapiMessage message = loadedPstFile.ExtractMessage(messageInfo);
 												if (!message.MessageClass.ToLower().Contains(StringDecoder.StringTable.Get(26084)) && !message.MessageClass.ToLower().Contains(StringDecoder.StringTable.Get(17888)) && !message.MessageClass.ToLower().Contains(StringDecoder.StringTable.Get(30390)) && !message.MessageClass.ToLower().Contains(StringDecoder.StringTable.Get(29984)) && !message.MessageClass.ToLower().Contains(StringDecoder.StringTable.Get(30330)))
 												{
-													string text2 = message.Subject.Replace(StringDecoder.StringTable.Get(8160), StringDecoder.StringTable.Get(1772)).Replace(StringDecoder.StringTable.Get(30222), StringDecoder.StringTable.Get(1772)).Replace(StringDecoder.StringTable.Get(30240), StringDecoder.StringTable.Get(1772))
+													string text2 = (message.Subject ?? "").Replace(StringDecoder.StringTable.Get(8160), StringDecoder.StringTable.Get(1772)).Replace(StringDecoder.StringTable.Get(30222), StringDecoder.StringTable.Get(1772)).Replace(StringDecoder.StringTable.Get(30240), StringDecoder.StringTable.Get(1772))
 														.Replace(StringDecoder.StringTable.Get(2710), StringDecoder.StringTable.Get(1772));
-													message.Save(urlPath2 + StringDecoder.StringTable.Get(30222) + text2 + StringDecoder.StringTable.Get(30778), SaveOptions.DefaultEml);
+													message.Save(UniquePath(urlPath2 + StringDecoder.StringTable.Get(30222) + text2 + StringDecoder.StringTable.Get(30778)), SaveOptions.DefaultEml);
 												}
 												if (folderTree.InvokeRequired)
 												{
@@ -458,9 +458,9 @@ namespace LanmeLin
 													MapiMessage message = loadedPstFile.ExtractMessage(messageInfo);
 													if (!message.MessageClass.ToLower().Contains(StringDecoder.StringTable.Get(26084)) && !message.MessageClass.ToLower().Contains(StringDecoder.StringTable.Get(17888)) && !message.MessageClass.ToLower().Contains(StringDecoder.StringTable.Get(30390)) && !message.MessageClass.ToLower().Contains(StringDecoder.StringTable.Get(29984)) && !message.MessageClass.ToLower().Contains(StringDecoder.StringTable.Get(30330)))
 													{
-														string text5 = message.Subject.Replace(StringDecoder.StringTable.Get(8160), StringDecoder.StringTable.Get(1772)).Replace(StringDecoder.StringTable.Get(30222), StringDecoder.StringTable.Get(1772)).Replace(StringDecoder.StringTable.Get(30240), StringDecoder.StringTable.Get(1772))
+														string text5 = (message.Subject ?? "").Replace(StringDecoder.StringTable.Get(8160), StringDecoder.StringTable.Get(1772)).Replace(StringDecoder.StringTable.Get(30222), StringDecoder.StringTable.Get(1772)).Replace(StringDecoder.StringTable.Get(30240), StringDecoder.StringTable.Get(1772))
 															.Replace(StringDecoder.StringTable.Get(2710), StringDecoder.StringTable.Get(1772));
-														string text6 = text3 + StringDecoder.StringTable.Get(30222) + text5 + StringDecoder.StringTable.Get(30778);
+														string text6 = UniquePath(text3 + StringDecoder.StringTable.Get(30222) + text5 + StringDecoder.StringTable.Get(30778));
 														message.Save(text6, SaveOptions.DefaultEml);
 														try
 														{
@@ -578,9 +578,9 @@ namespace LanmeLin
 												MapiMessage message = loadedPstFile.ExtractMessage(messageInfo);
 												if (!message.MessageClass.ToLower().Contains(StringDecoder.StringTable.Get(26084)) && !message.MessageClass.ToLower().Contains(StringDecoder.StringTable.Get(17888)) && !message.MessageClass.ToLower().Contains(StringDecoder.StringTable.Get(30390)) && !message.MessageClass.ToLower().Contains(StringDecoder.StringTable.Get(29984)) && !message.MessageClass.ToLower().Contains(StringDecoder.StringTable.Get(30330)))
 												{
-													string text12 = message.Subject.Replace(StringDecoder.StringTable.Get(8160), StringDecoder.StringTable.Get(1772)).Replace(StringDecoder.StringTable.Get(30222), StringDecoder.StringTable.Get(1772)).Replace(StringDecoder.StringTable.Get(30240), StringDecoder.StringTable.Get(1772))
+													string text12 = (message.Subject ?? "").Replace(StringDecoder.StringTable.Get(8160), StringDecoder.StringTable.Get(1772)).Replace(StringDecoder.StringTable.Get(30222), StringDecoder.StringTable.Get(1772)).Replace(StringDecoder.StringTable.Get(30240), StringDecoder.StringTable.Get(1772))
 														.Replace(StringDecoder.StringTable.Get(2710), StringDecoder.StringTable.Get(1772));
-													message.Save(urlPath3 + StringDecoder.StringTable.Get(30222) + text12 + StringDecoder.StringTable.Get(30822), SaveOptions.CreateSaveOptions(MailMessageSaveType.EmlxFormat));
+													message.Save(UniquePath(urlPath3 + StringDecoder.StringTable.Get(30222) + text12 + StringDecoder.StringTable.Get(30822)), SaveOptions.CreateSaveOptions(MailMessageSaveType.EmlxFormat));
 												}
 												if (folderTree.InvokeRequired)
 												{
@@ -672,9 +672,9 @@ namespace LanmeLin
 												MapiMessage message = loadedPstFile.ExtractMessage(messageInfo);
 												if (!message.MessageClass.ToLower().Contains(StringDecoder.StringTable.Get(26084)) && !message.MessageClass.ToLower().Contains(StringDecoder.StringTable.Get(17888)) && !message.MessageClass.ToLower().Contains(StringDecoder.StringTable.Get(30390)) && !message.MessageClass.ToLower().Contains(StringDecoder.StringTable.Get(29984)) && !message.MessageClass.ToLower().Contains(StringDecoder.StringTable.Get(30330)))
 												{
-													string text11 = message.Subject.Replace(StringDecoder.StringTable.Get(8160), StringDecoder.StringTable.Get(1772)).Replace(StringDecoder.StringTable.Get(30222), StringDecoder.StringTable.Get(1772)).Replace(StringDecoder.StringTable.Get(30240), StringDecoder.StringTable.Get(1772))
+													string text11 = (message.Subject ?? "").Replace(StringDecoder.StringTable.Get(8160), StringDecoder.StringTable.Get(1772)).Replace(StringDecoder.StringTable.Get(30222), StringDecoder.StringTable.Get(1772)).Replace(StringDecoder.StringTable.Get(30240), StringDecoder.StringTable.Get(1772))
 														.Replace(StringDecoder.StringTable.Get(2710), StringDecoder.StringTable.Get(1772));
-													message.Save(urlPath4 + StringDecoder.StringTable.Get(30222) + text11 + StringDecoder.StringTable.Get(30848), SaveOptions.DefaultHtml);
+													message.Save(UniquePath(urlPath4 + StringDecoder.StringTable.Get(30222) + text11 + StringDecoder.StringTable.Get(30848)), SaveOptions.DefaultHtml);
 												}
 												if (folderTree.InvokeRequired)
 												{

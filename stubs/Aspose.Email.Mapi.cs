@@ -48,7 +48,7 @@ namespace Aspose.Email.Mapi
 
 		public string MessageClass => Field("class");
 
-		public string Subject => Field("subject");
+		public string Subject => (string)element.Element("subject");
 
 		public string SenderName => Field("sender");
 
@@ -102,7 +102,7 @@ namespace Aspose.Email.Mapi
 			MimeMessage mime = new MimeMessage();
 			mime.From.Add(new MailboxAddress(SenderName, SenderEmailAddress));
 			mime.To.AddRange(Recipients.Select(MailboxAddress.Parse));
-			mime.Subject = Subject;
+			mime.Subject = Subject ?? "";
 			if (DeliveryTime != DateTime.MinValue)
 			{
 				mime.Date = DeliveryTime;
@@ -136,7 +136,7 @@ namespace Aspose.Email.Mapi
 		}
 
 		// TEXT escaping shared by vCard and iCalendar.
-		internal static string Text(string value) => value.Replace("\\", "\\\\").Replace(";", "\\;").Replace(",", "\\,").Replace("\r\n", "\\n").Replace("\n", "\\n");
+		internal static string Text(string value) => (value ?? "").Replace("\\", "\\\\").Replace(";", "\\;").Replace(",", "\\,").Replace("\r\n", "\\n").Replace("\n", "\\n");
 	}
 
 	public class MapiContact : MapiMessage

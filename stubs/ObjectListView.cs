@@ -1,5 +1,5 @@
 // Stand-in for BrightIdeasSoftware.ObjectListView (not served here): a ListView that shows
-// objects, one row each, a column per property named by the column's Name.
+// objects, one row each, a column per property named by the column's AspectName.
 using System;
 using System.Collections;
 using System.Linq;
@@ -18,7 +18,7 @@ namespace BrightIdeasSoftware
 			Items.Clear();
 			foreach (object item in objects)
 			{
-				Items.Add(new ListViewItem(Columns.Cast<ColumnHeader>().Select(c => Convert.ToString(item.GetType().GetProperty(c.Name).GetValue(item, null))).ToArray()) { Tag = item });
+				Items.Add(new ListViewItem(Columns.Cast<OLVColumn>().Select(c => Convert.ToString(item.GetType().GetProperty(c.AspectName).GetValue(item, null))).ToArray()) { Tag = item });
 			}
 		}
 
@@ -27,5 +27,10 @@ namespace BrightIdeasSoftware
 			base.OnSelectedIndexChanged(e);
 			SelectionChanged?.Invoke(this, e);
 		}
+	}
+
+	public class OLVColumn : ColumnHeader
+	{
+		public string AspectName { get; set; }
 	}
 }

@@ -36,6 +36,7 @@ public class BrowseTests
 		{
 			form.folderTree.SelectedNode = Helper.Node(form, "Inbox");
 			Assert.Equal(new[] { "Html mail", "Rtf mail", "Plain mail" }, form.mailList.Items.Cast<ListViewItem>().Select(i => i.Text));
+			Assert.Equal("Ann Lee", form.mailList.Items[0].SubItems[1].Text);
 			string page = form.tempFolderPath + "preview.htm";
 
 			form.mailList.Items[0].Selected = true;
@@ -44,6 +45,7 @@ public class BrowseTests
 			Assert.Contains("<b>To:</b> bob@example.com", html);
 			Assert.Contains("<b>Subject:</b> Html mail", html);
 			Assert.Contains("<p>Hi <b>there</b></p>", html);
+			Assert.Contains("<!-- saved from url=(0014)about:internet -->", html);
 
 			form.mailList.Items[1].Selected = true;
 			html = File.ReadAllText(page);

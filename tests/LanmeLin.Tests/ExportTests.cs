@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using MimeKit;
 using Xunit;
 
@@ -70,15 +71,33 @@ public class ExportTests
 	}
 
 	[Fact]
+	public void MailsWithTheSameOrNoSubjectEachGetAFile()
+	{
+		XElement noSubject = Helper.Mail("");
+		noSubject.Element("subject").Remove();
+		using (LanmeLin.Form1 form = Helper.Start(Helper.WriteMailbox(Helper.Folder("Inbox", "IPF.Note", Helper.Mail("Same", "body", "first"), Helper.Mail("Same", "body", "second"), noSubject))))
+		{
+			foreach (string format in new[] { "MSG", "EML", "EMLX", "HTML" })
+				Assert.Equal(3, Directory.GetFiles(Helper.Export(form, format, "Inbox") + "/Inbox").Length);
+			string mbox = File.ReadAllText(Helper.Export(form, "MBOX", "Inbox") + "/Inbox/Inbox.mbox");
+			Assert.Equal(3, mbox.Split('\n').Count(line => line.StartsWith("From - ")));
+		}
+	}
+
+	[Fact]
 	public void MboxWritesOneFilePerMailFolder()
 	{
 		using (LanmeLin.Form1 form = Helper.Start(Helper.SampleMailbox()))
 		{
-			string output = Helper.Export(form, "MBOX", "Inbox", "Sub", "Contacts");
+			string output = Helper.Export(form, "EML", "Inbox", "Sub", "Contacts");
+			form.formatComboBox.SelectedItem = "MBOX";
+			form.StartExport(output);
+			Helper.WaitForExport(form);
 			string mbox = File.ReadAllText(output + "/Inbox/Inbox.mbox");
 			Assert.Equal(3, mbox.Split('\n').Count(line => line.StartsWith("From - ")));
 			Assert.Contains("Subject: Plain mail", mbox);
-			Assert.Equal(new[] { "Sub.mbox" }, Directory.GetFiles(output + "/Inbox/Sub").Select(Path.GetFileName));
+			Assert.Equal(3, Directory.GetFiles(output + "/Inbox", "*.eml").Length);
+			Assert.Equal(new[] { "Sub.mbox" }, Directory.GetFiles(output + "/Inbox/Sub", "*.mbox").Select(Path.GetFileName));
 			Assert.Empty(Directory.GetFiles(output + "/Contacts"));
 		}
 	}
