@@ -7,6 +7,7 @@ using System.ComponentModel;
 using System.IO;
 using System.Runtime.CompilerServices;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -472,7 +473,7 @@ namespace LanmeLin
 																streamReader.Close();
 																streamWriter.Write(item);
 																streamWriter.Write(StringDecoder.StringTable.Get(2392));
-																streamWriter.Write(text7);
+																streamWriter.Write(Regex.Replace(text7, "^(>*From )", ">$1", RegexOptions.Multiline));
 																streamWriter.Write(StringDecoder.StringTable.Get(2392));
 																File.Delete(text6);
 															}

@@ -98,6 +98,8 @@ public class ExportTests
 			Assert.Contains("Subject: Plain mail", mbox);
 			Assert.Equal(3, Directory.GetFiles(output + "/Inbox", "*.eml").Length);
 			Assert.Equal(new[] { "Sub.mbox" }, Directory.GetFiles(output + "/Inbox/Sub", "*.mbox").Select(Path.GetFileName));
+			Assert.Single(File.ReadAllLines(output + "/Inbox/Sub/Sub.mbox"), line => line.StartsWith("From "));
+			Assert.Contains(">From Sub", File.ReadAllText(output + "/Inbox/Sub/Sub.mbox"));
 			Assert.Empty(Directory.GetFiles(output + "/Contacts"));
 		}
 	}

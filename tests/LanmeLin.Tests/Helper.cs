@@ -18,10 +18,10 @@ internal static class Helper
 		new XElement("message", new XElement("class", messageClass), new XElement("subject", subject), new XElement("sender", "Ann Lee"), new XElement("senderAddress", "ann@example.com"),
 			new XElement("to", "bob@example.com"), new XElement("date", "2026-01-02T10:00:00Z"), new XElement(bodyKind, body), fields);
 
-	// Inbox (three mails, a subfolder Sub with one), Contacts (a contact), Calendar (an appointment), Empty.
+	// Inbox (three mails, a subfolder Sub with one whose body has a line starting "From "), Contacts (a contact), Calendar (an appointment), Empty.
 	internal static string SampleMailbox() => WriteMailbox(
 		Folder("Inbox", "IPF.Note", Mail("Html mail", "html", "<p>Hi <b>there</b></p>"), Mail("Rtf mail", "rtf", @"{\rtf1\ansi{\fonttbl{\f0 Arial;}}\f0 Rtf \b bold\b0  text}"), Mail("Plain mail", "body", "a < b"),
-			Folder("Sub", "IPF.Note", Mail("Sub mail"))),
+			Folder("Sub", "IPF.Note", Mail("Sub mail", "body", "Hello\nFrom Sub"))),
 		Folder("Contacts", "IPF.Contact", Mail("Cy Doe", "body", "", "IPM.Contact", new XElement("email", "cy@example.com"), new XElement("phone", "+1 555 0100"))),
 		Folder("Calendar", "IPF.Appointment", Mail("Team meeting", "body", "Agenda", "IPM.Appointment", new XElement("start", "2026-01-05T09:00:00Z"), new XElement("end", "2026-01-05T10:00:00Z"), new XElement("location", "Room 1"))),
 		Folder("Empty", "IPF.Note"));
