@@ -16,9 +16,9 @@ namespace LanmeLin
 	public partial class Form1 : Form
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void ExportSelectedFolders(object i, DoWorkEventArgs o)
+		private void ExportSelectedFolders(object sender, DoWorkEventArgs e)
 		{
-			exportWorker = i as BackgroundWorker;
+			exportWorker = sender as BackgroundWorker;
 			Thread.Sleep(500);
 			if (folderTree.InvokeRequired)
 			{
@@ -111,7 +111,7 @@ namespace LanmeLin
 										if (messageInfoCollection.Count > 0)
 										{
 											int messageIndex = 0;
-											int counter = messageInfoCollection.Count;
+											int messageCount = messageInfoCollection.Count;
 											foreach (MessageInfo messageInfo in messageInfoCollection)
 											{
 												if (cancelRequested)
@@ -134,7 +134,7 @@ namespace LanmeLin
 															alertForm1.ProgressValue = messageIndex;
 															if (message.Subject != null)
 															{
-																alertForm1.prStatus = StringDecoder.StringTable.Get(30708) + messageIndex + StringDecoder.StringTable.Get(2710) + counter + StringDecoder.StringTable.Get(24932) + message.Subject.ToString() + StringDecoder.StringTable.Get(24864);
+																alertForm1.prStatus = StringDecoder.StringTable.Get(30708) + messageIndex + StringDecoder.StringTable.Get(2710) + messageCount + StringDecoder.StringTable.Get(24932) + message.Subject.ToString() + StringDecoder.StringTable.Get(24864);
 															}
 														});
 													}
@@ -143,7 +143,7 @@ namespace LanmeLin
 														alertForm1.ProgressValue = messageIndex;
 														if (message.Subject != null)
 														{
-															alertForm1.prStatus = StringDecoder.StringTable.Get(30708) + messageIndex + StringDecoder.StringTable.Get(2710) + counter + StringDecoder.StringTable.Get(24932) + message.Subject.ToString() + StringDecoder.StringTable.Get(24864);
+															alertForm1.prStatus = StringDecoder.StringTable.Get(30708) + messageIndex + StringDecoder.StringTable.Get(2710) + messageCount + StringDecoder.StringTable.Get(24932) + message.Subject.ToString() + StringDecoder.StringTable.Get(24864);
 														}
 													}
 												}
@@ -174,8 +174,8 @@ namespace LanmeLin
 							try
 							{
 								FolderInfo folderInfo = loadedPstFile.GetFolderById(folderItem.folderInfo.EntryId);
-								string urlPath = outputPath + StringDecoder.StringTable.Get(30222) + SanitizeFolderPath(folderInfo.RetrieveFullPath().ToString());
-								Directory.CreateDirectory(urlPath);
+								string folderPath = outputPath + StringDecoder.StringTable.Get(30222) + SanitizeFolderPath(folderInfo.RetrieveFullPath().ToString());
+								Directory.CreateDirectory(folderPath);
 								try
 								{
 									if (folderTree.InvokeRequired)
@@ -206,7 +206,7 @@ namespace LanmeLin
 									if (messageInfoCollection.Count > 0)
 									{
 										int messageIndex = 0;
-										int counter = messageInfoCollection.Count;
+										int messageCount = messageInfoCollection.Count;
 										foreach (MessageInfo messageInfo in messageInfoCollection)
 										{
 											if (cancelRequested)
@@ -221,15 +221,14 @@ namespace LanmeLin
 											try
 											{
 												MapiMessage message = loadedPstFile.ExtractMessage(messageInfo);
-												string text = (message.Subject ?? "").Replace(StringDecoder.StringTable.Get(8160), StringDecoder.StringTable.Get(1772)).Replace(StringDecoder.StringTable.Get(30222), StringDecoder.StringTable.Get(1772)).Replace(StringDecoder.StringTable.Get(30240), StringDecoder.StringTable.Get(1772))
+												string fileName = (message.Subject ?? "").Replace(StringDecoder.StringTable.Get(8160), StringDecoder.StringTable.Get(1772)).Replace(StringDecoder.StringTable.Get(30222), StringDecoder.StringTable.Get(1772)).Replace(StringDecoder.StringTable.Get(30240), StringDecoder.StringTable.Get(1772))
 													.Replace(StringDecoder.StringTable.Get(2710), StringDecoder.StringTable.Get(1772));
 												if (selectedFormat == StringDecoder.StringTable.Get(10480))
 												{
 													try
 													{
-														MapiContact contact = new MapiContact();
-														contact = (MapiContact)message.ToMapiMessageItem();
-														contact.Save(UniquePath(urlPath + StringDecoder.StringTable.Get(30222) + text + StringDecoder.StringTable.Get(30742)), ContactSaveFormat.VCard);
+														MapiContact contact = (MapiContact)message.ToMapiMessageItem();
+														contact.Save(UniquePath(folderPath + StringDecoder.StringTable.Get(30222) + fileName + StringDecoder.StringTable.Get(30742)), ContactSaveFormat.VCard);
 													}
 													catch
 													{
@@ -239,9 +238,8 @@ namespace LanmeLin
 												{
 													try
 													{
-														MapiCalendar calendar = new MapiCalendar();
-														calendar = (MapiCalendar)message.ToMapiMessageItem();
-														calendar.Save(UniquePath(urlPath + StringDecoder.StringTable.Get(30222) + text + StringDecoder.StringTable.Get(30754)), AppointmentSaveFormat.Ics);
+														MapiCalendar calendar = (MapiCalendar)message.ToMapiMessageItem();
+														calendar.Save(UniquePath(folderPath + StringDecoder.StringTable.Get(30222) + fileName + StringDecoder.StringTable.Get(30754)), AppointmentSaveFormat.Ics);
 													}
 													catch
 													{
@@ -251,7 +249,7 @@ namespace LanmeLin
 												{
 													try
 													{
-														message.Save(UniquePath(urlPath + StringDecoder.StringTable.Get(30222) + text + StringDecoder.StringTable.Get(30766)));
+														message.Save(UniquePath(folderPath + StringDecoder.StringTable.Get(30222) + fileName + StringDecoder.StringTable.Get(30766)));
 													}
 													catch
 													{
@@ -264,7 +262,7 @@ namespace LanmeLin
 														alertForm1.ProgressValue = messageIndex;
 														if (message.Subject != null)
 														{
-															alertForm1.prStatus = StringDecoder.StringTable.Get(30708) + messageIndex + StringDecoder.StringTable.Get(2710) + counter + StringDecoder.StringTable.Get(24932) + message.Subject.ToString() + StringDecoder.StringTable.Get(24864);
+															alertForm1.prStatus = StringDecoder.StringTable.Get(30708) + messageIndex + StringDecoder.StringTable.Get(2710) + messageCount + StringDecoder.StringTable.Get(24932) + message.Subject.ToString() + StringDecoder.StringTable.Get(24864);
 														}
 													});
 												}
@@ -273,7 +271,7 @@ namespace LanmeLin
 													alertForm1.ProgressValue = messageIndex;
 													if (message.Subject != null)
 													{
-														alertForm1.prStatus = StringDecoder.StringTable.Get(30708) + messageIndex + StringDecoder.StringTable.Get(2710) + counter + StringDecoder.StringTable.Get(24932) + message.Subject.ToString() + StringDecoder.StringTable.Get(24864);
+														alertForm1.prStatus = StringDecoder.StringTable.Get(30708) + messageIndex + StringDecoder.StringTable.Get(2710) + messageCount + StringDecoder.StringTable.Get(24932) + message.Subject.ToString() + StringDecoder.StringTable.Get(24864);
 													}
 												}
 											}
@@ -303,8 +301,8 @@ namespace LanmeLin
 							try
 							{
 								FolderInfo folderInfo = loadedPstFile.GetFolderById(folderItem.folderInfo.EntryId);
-								string urlPath2 = outputPath + StringDecoder.StringTable.Get(30222) + SanitizeFolderPath(folderInfo.RetrieveFullPath().ToString());
-								Directory.CreateDirectory(urlPath2);
+								string folderPath = outputPath + StringDecoder.StringTable.Get(30222) + SanitizeFolderPath(folderInfo.RetrieveFullPath().ToString());
+								Directory.CreateDirectory(folderPath);
 								try
 								{
 									if (folderTree.InvokeRequired)
@@ -335,7 +333,7 @@ namespace LanmeLin
 									if (messageInfoCollection.Count > 0)
 									{
 										int messageIndex = 0;
-										int counter = messageInfoCollection.Count;
+										int messageCount = messageInfoCollection.Count;
 										foreach (MessageInfo messageInfo in messageInfoCollection)
 										{
 											if (cancelRequested)
@@ -352,9 +350,9 @@ namespace LanmeLin
 												MapiMessage message = loadedPstFile.ExtractMessage(messageInfo);
 												if (!message.MessageClass.ToLower().Contains(StringDecoder.StringTable.Get(26084)) && !message.MessageClass.ToLower().Contains(StringDecoder.StringTable.Get(17888)) && !message.MessageClass.ToLower().Contains(StringDecoder.StringTable.Get(30390)) && !message.MessageClass.ToLower().Contains(StringDecoder.StringTable.Get(29984)) && !message.MessageClass.ToLower().Contains(StringDecoder.StringTable.Get(30330)))
 												{
-													string text2 = (message.Subject ?? "").Replace(StringDecoder.StringTable.Get(8160), StringDecoder.StringTable.Get(1772)).Replace(StringDecoder.StringTable.Get(30222), StringDecoder.StringTable.Get(1772)).Replace(StringDecoder.StringTable.Get(30240), StringDecoder.StringTable.Get(1772))
+													string fileName = (message.Subject ?? "").Replace(StringDecoder.StringTable.Get(8160), StringDecoder.StringTable.Get(1772)).Replace(StringDecoder.StringTable.Get(30222), StringDecoder.StringTable.Get(1772)).Replace(StringDecoder.StringTable.Get(30240), StringDecoder.StringTable.Get(1772))
 														.Replace(StringDecoder.StringTable.Get(2710), StringDecoder.StringTable.Get(1772));
-													message.Save(UniquePath(urlPath2 + StringDecoder.StringTable.Get(30222) + text2 + StringDecoder.StringTable.Get(30778)), SaveOptions.DefaultEml);
+													message.Save(UniquePath(folderPath + StringDecoder.StringTable.Get(30222) + fileName + StringDecoder.StringTable.Get(30778)), SaveOptions.DefaultEml);
 												}
 												if (folderTree.InvokeRequired)
 												{
@@ -363,7 +361,7 @@ namespace LanmeLin
 														alertForm1.ProgressValue = messageIndex;
 														if (message.Subject != null)
 														{
-															alertForm1.prStatus = StringDecoder.StringTable.Get(30708) + messageIndex + StringDecoder.StringTable.Get(2710) + counter + StringDecoder.StringTable.Get(24932) + message.Subject.ToString() + StringDecoder.StringTable.Get(24864);
+															alertForm1.prStatus = StringDecoder.StringTable.Get(30708) + messageIndex + StringDecoder.StringTable.Get(2710) + messageCount + StringDecoder.StringTable.Get(24932) + message.Subject.ToString() + StringDecoder.StringTable.Get(24864);
 														}
 													});
 												}
@@ -372,7 +370,7 @@ namespace LanmeLin
 													alertForm1.ProgressValue = messageIndex;
 													if (message.Subject != null)
 													{
-														alertForm1.prStatus = StringDecoder.StringTable.Get(30708) + messageIndex + StringDecoder.StringTable.Get(2710) + counter + StringDecoder.StringTable.Get(24932) + message.Subject.ToString() + StringDecoder.StringTable.Get(24864);
+														alertForm1.prStatus = StringDecoder.StringTable.Get(30708) + messageIndex + StringDecoder.StringTable.Get(2710) + messageCount + StringDecoder.StringTable.Get(24932) + message.Subject.ToString() + StringDecoder.StringTable.Get(24864);
 													}
 												}
 											}
@@ -403,14 +401,14 @@ namespace LanmeLin
 							try
 							{
 								FolderInfo folderInfo = loadedPstFile.GetFolderById(folderItem.folderInfo.EntryId);
-								string text3 = outputPath + StringDecoder.StringTable.Get(30222) + SanitizeFolderPath(folderInfo.RetrieveFullPath().ToString());
-								text3 = text3.Replace(StringDecoder.StringTable.Get(2710), StringDecoder.StringTable.Get(1772));
-								Directory.CreateDirectory(text3);
+								string folderPath = outputPath + StringDecoder.StringTable.Get(30222) + SanitizeFolderPath(folderInfo.RetrieveFullPath().ToString());
+								folderPath = folderPath.Replace(StringDecoder.StringTable.Get(2710), StringDecoder.StringTable.Get(1772));
+								Directory.CreateDirectory(folderPath);
 								if (!folderInfo.ContainerClass.ToLower().Contains(StringDecoder.StringTable.Get(26084)) && !folderInfo.ContainerClass.ToLower().Contains(StringDecoder.StringTable.Get(17888)) && !folderInfo.ContainerClass.ToLower().Contains(StringDecoder.StringTable.Get(30390)) && !folderInfo.ContainerClass.ToLower().Contains(StringDecoder.StringTable.Get(29984)) && !folderInfo.ContainerClass.ToLower().Contains(StringDecoder.StringTable.Get(30330)))
 								{
-									string text4 = folderInfo.DisplayName.Replace(StringDecoder.StringTable.Get(8160), StringDecoder.StringTable.Get(1772)).Replace(StringDecoder.StringTable.Get(30222), StringDecoder.StringTable.Get(1772)).Replace(StringDecoder.StringTable.Get(30240), StringDecoder.StringTable.Get(1772))
+									string mboxName = folderInfo.DisplayName.Replace(StringDecoder.StringTable.Get(8160), StringDecoder.StringTable.Get(1772)).Replace(StringDecoder.StringTable.Get(30222), StringDecoder.StringTable.Get(1772)).Replace(StringDecoder.StringTable.Get(30240), StringDecoder.StringTable.Get(1772))
 										.Replace(StringDecoder.StringTable.Get(2710), StringDecoder.StringTable.Get(1772));
-									string path = text3 + StringDecoder.StringTable.Get(30222) + text4 + StringDecoder.StringTable.Get(30790);
+									string path = folderPath + StringDecoder.StringTable.Get(30222) + mboxName + StringDecoder.StringTable.Get(30790);
 									streamWriter = new StreamWriter(path);
 									try
 									{
@@ -442,7 +440,7 @@ namespace LanmeLin
 										if (messageInfoCollection.Count > 0)
 										{
 											int messageIndex = 0;
-											int counter = messageInfoCollection.Count;
+											int messageCount = messageInfoCollection.Count;
 											foreach (MessageInfo messageInfo in messageInfoCollection)
 											{
 												if (cancelRequested)
@@ -459,23 +457,23 @@ namespace LanmeLin
 													MapiMessage message = loadedPstFile.ExtractMessage(messageInfo);
 													if (!message.MessageClass.ToLower().Contains(StringDecoder.StringTable.Get(26084)) && !message.MessageClass.ToLower().Contains(StringDecoder.StringTable.Get(17888)) && !message.MessageClass.ToLower().Contains(StringDecoder.StringTable.Get(30390)) && !message.MessageClass.ToLower().Contains(StringDecoder.StringTable.Get(29984)) && !message.MessageClass.ToLower().Contains(StringDecoder.StringTable.Get(30330)))
 													{
-														string text5 = (message.Subject ?? "").Replace(StringDecoder.StringTable.Get(8160), StringDecoder.StringTable.Get(1772)).Replace(StringDecoder.StringTable.Get(30222), StringDecoder.StringTable.Get(1772)).Replace(StringDecoder.StringTable.Get(30240), StringDecoder.StringTable.Get(1772))
+														string fileName = (message.Subject ?? "").Replace(StringDecoder.StringTable.Get(8160), StringDecoder.StringTable.Get(1772)).Replace(StringDecoder.StringTable.Get(30222), StringDecoder.StringTable.Get(1772)).Replace(StringDecoder.StringTable.Get(30240), StringDecoder.StringTable.Get(1772))
 															.Replace(StringDecoder.StringTable.Get(2710), StringDecoder.StringTable.Get(1772));
-														string text6 = UniquePath(text3 + StringDecoder.StringTable.Get(30222) + text5 + StringDecoder.StringTable.Get(30778));
-														message.Save(text6, SaveOptions.DefaultEml);
+														string emlPath = UniquePath(folderPath + StringDecoder.StringTable.Get(30222) + fileName + StringDecoder.StringTable.Get(30778));
+														message.Save(emlPath, SaveOptions.DefaultEml);
 														try
 														{
-															if (File.Exists(text6))
+															if (File.Exists(emlPath))
 															{
-																string item = StringDecoder.StringTable.Get(30804);
-																StreamReader streamReader = new StreamReader(text6);
-																string text7 = streamReader.ReadToEnd();
+																string fromLine = StringDecoder.StringTable.Get(30804);
+																StreamReader streamReader = new StreamReader(emlPath);
+																string emlText = streamReader.ReadToEnd();
 																streamReader.Close();
-																streamWriter.Write(item);
+																streamWriter.Write(fromLine);
 																streamWriter.Write(StringDecoder.StringTable.Get(2392));
-																streamWriter.Write(Regex.Replace(text7, "^(>*From )", ">$1", RegexOptions.Multiline));
+																streamWriter.Write(Regex.Replace(emlText, "^(>*From )", ">$1", RegexOptions.Multiline));
 																streamWriter.Write(StringDecoder.StringTable.Get(2392));
-																File.Delete(text6);
+																File.Delete(emlPath);
 															}
 														}
 														catch
@@ -489,7 +487,7 @@ namespace LanmeLin
 															alertForm1.ProgressValue = messageIndex;
 															if (message.Subject != null)
 															{
-																alertForm1.prStatus = StringDecoder.StringTable.Get(30708) + messageIndex + StringDecoder.StringTable.Get(2710) + counter + StringDecoder.StringTable.Get(24932) + message.Subject.ToString() + StringDecoder.StringTable.Get(24864);
+																alertForm1.prStatus = StringDecoder.StringTable.Get(30708) + messageIndex + StringDecoder.StringTable.Get(2710) + messageCount + StringDecoder.StringTable.Get(24932) + message.Subject.ToString() + StringDecoder.StringTable.Get(24864);
 															}
 														});
 													}
@@ -498,7 +496,7 @@ namespace LanmeLin
 														alertForm1.ProgressValue = messageIndex;
 														if (message.Subject != null)
 														{
-															alertForm1.prStatus = StringDecoder.StringTable.Get(30708) + messageIndex + StringDecoder.StringTable.Get(2710) + counter + StringDecoder.StringTable.Get(24932) + message.Subject.ToString() + StringDecoder.StringTable.Get(24864);
+															alertForm1.prStatus = StringDecoder.StringTable.Get(30708) + messageIndex + StringDecoder.StringTable.Get(2710) + messageCount + StringDecoder.StringTable.Get(24932) + message.Subject.ToString() + StringDecoder.StringTable.Get(24864);
 														}
 													}
 												}
@@ -530,8 +528,8 @@ namespace LanmeLin
 							try
 							{
 								FolderInfo folderInfo = loadedPstFile.GetFolderById(folderItem.folderInfo.EntryId);
-								string urlPath3 = outputPath + StringDecoder.StringTable.Get(30222) + SanitizeFolderPath(folderInfo.RetrieveFullPath().ToString());
-								Directory.CreateDirectory(urlPath3);
+								string folderPath = outputPath + StringDecoder.StringTable.Get(30222) + SanitizeFolderPath(folderInfo.RetrieveFullPath().ToString());
+								Directory.CreateDirectory(folderPath);
 								try
 								{
 									if (folderTree.InvokeRequired)
@@ -562,7 +560,7 @@ namespace LanmeLin
 									if (messageInfoCollection.Count > 0)
 									{
 										int messageIndex = 0;
-										int counter = messageInfoCollection.Count;
+										int messageCount = messageInfoCollection.Count;
 										foreach (MessageInfo messageInfo in messageInfoCollection)
 										{
 											if (cancelRequested)
@@ -579,9 +577,9 @@ namespace LanmeLin
 												MapiMessage message = loadedPstFile.ExtractMessage(messageInfo);
 												if (!message.MessageClass.ToLower().Contains(StringDecoder.StringTable.Get(26084)) && !message.MessageClass.ToLower().Contains(StringDecoder.StringTable.Get(17888)) && !message.MessageClass.ToLower().Contains(StringDecoder.StringTable.Get(30390)) && !message.MessageClass.ToLower().Contains(StringDecoder.StringTable.Get(29984)) && !message.MessageClass.ToLower().Contains(StringDecoder.StringTable.Get(30330)))
 												{
-													string text12 = (message.Subject ?? "").Replace(StringDecoder.StringTable.Get(8160), StringDecoder.StringTable.Get(1772)).Replace(StringDecoder.StringTable.Get(30222), StringDecoder.StringTable.Get(1772)).Replace(StringDecoder.StringTable.Get(30240), StringDecoder.StringTable.Get(1772))
+													string fileName = (message.Subject ?? "").Replace(StringDecoder.StringTable.Get(8160), StringDecoder.StringTable.Get(1772)).Replace(StringDecoder.StringTable.Get(30222), StringDecoder.StringTable.Get(1772)).Replace(StringDecoder.StringTable.Get(30240), StringDecoder.StringTable.Get(1772))
 														.Replace(StringDecoder.StringTable.Get(2710), StringDecoder.StringTable.Get(1772));
-													message.Save(UniquePath(urlPath3 + StringDecoder.StringTable.Get(30222) + text12 + StringDecoder.StringTable.Get(30822)), SaveOptions.CreateSaveOptions(MailMessageSaveType.EmlxFormat));
+													message.Save(UniquePath(folderPath + StringDecoder.StringTable.Get(30222) + fileName + StringDecoder.StringTable.Get(30822)), SaveOptions.CreateSaveOptions(MailMessageSaveType.EmlxFormat));
 												}
 												if (folderTree.InvokeRequired)
 												{
@@ -589,13 +587,13 @@ namespace LanmeLin
 													{
 														if (message.Subject != null)
 														{
-															alertForm1.prStatus = StringDecoder.StringTable.Get(30708) + messageIndex + StringDecoder.StringTable.Get(2710) + counter + StringDecoder.StringTable.Get(24932) + message.Subject.ToString() + StringDecoder.StringTable.Get(24864);
+															alertForm1.prStatus = StringDecoder.StringTable.Get(30708) + messageIndex + StringDecoder.StringTable.Get(2710) + messageCount + StringDecoder.StringTable.Get(24932) + message.Subject.ToString() + StringDecoder.StringTable.Get(24864);
 														}
 													});
 												}
 												else if (message.Subject != null)
 												{
-													alertForm1.prStatus = StringDecoder.StringTable.Get(30708) + messageIndex + StringDecoder.StringTable.Get(2710) + counter + StringDecoder.StringTable.Get(24932) + message.Subject.ToString() + StringDecoder.StringTable.Get(24864);
+													alertForm1.prStatus = StringDecoder.StringTable.Get(30708) + messageIndex + StringDecoder.StringTable.Get(2710) + messageCount + StringDecoder.StringTable.Get(24932) + message.Subject.ToString() + StringDecoder.StringTable.Get(24864);
 												}
 											}
 											catch
@@ -624,8 +622,8 @@ namespace LanmeLin
 							try
 							{
 								FolderInfo folderInfo = loadedPstFile.GetFolderById(folderItem.folderInfo.EntryId);
-								string urlPath4 = outputPath + StringDecoder.StringTable.Get(30222) + SanitizeFolderPath(folderInfo.RetrieveFullPath().ToString());
-								Directory.CreateDirectory(urlPath4);
+								string folderPath = outputPath + StringDecoder.StringTable.Get(30222) + SanitizeFolderPath(folderInfo.RetrieveFullPath().ToString());
+								Directory.CreateDirectory(folderPath);
 								try
 								{
 									if (folderTree.InvokeRequired)
@@ -656,7 +654,7 @@ namespace LanmeLin
 									if (messageInfoCollection.Count > 0)
 									{
 										int messageIndex = 0;
-										int counter = messageInfoCollection.Count;
+										int messageCount = messageInfoCollection.Count;
 										foreach (MessageInfo messageInfo in messageInfoCollection)
 										{
 											if (cancelRequested)
@@ -673,9 +671,9 @@ namespace LanmeLin
 												MapiMessage message = loadedPstFile.ExtractMessage(messageInfo);
 												if (!message.MessageClass.ToLower().Contains(StringDecoder.StringTable.Get(26084)) && !message.MessageClass.ToLower().Contains(StringDecoder.StringTable.Get(17888)) && !message.MessageClass.ToLower().Contains(StringDecoder.StringTable.Get(30390)) && !message.MessageClass.ToLower().Contains(StringDecoder.StringTable.Get(29984)) && !message.MessageClass.ToLower().Contains(StringDecoder.StringTable.Get(30330)))
 												{
-													string text11 = (message.Subject ?? "").Replace(StringDecoder.StringTable.Get(8160), StringDecoder.StringTable.Get(1772)).Replace(StringDecoder.StringTable.Get(30222), StringDecoder.StringTable.Get(1772)).Replace(StringDecoder.StringTable.Get(30240), StringDecoder.StringTable.Get(1772))
+													string fileName = (message.Subject ?? "").Replace(StringDecoder.StringTable.Get(8160), StringDecoder.StringTable.Get(1772)).Replace(StringDecoder.StringTable.Get(30222), StringDecoder.StringTable.Get(1772)).Replace(StringDecoder.StringTable.Get(30240), StringDecoder.StringTable.Get(1772))
 														.Replace(StringDecoder.StringTable.Get(2710), StringDecoder.StringTable.Get(1772));
-													message.Save(UniquePath(urlPath4 + StringDecoder.StringTable.Get(30222) + text11 + StringDecoder.StringTable.Get(30848)), SaveOptions.DefaultHtml);
+													message.Save(UniquePath(folderPath + StringDecoder.StringTable.Get(30222) + fileName + StringDecoder.StringTable.Get(30848)), SaveOptions.DefaultHtml);
 												}
 												if (folderTree.InvokeRequired)
 												{
@@ -684,7 +682,7 @@ namespace LanmeLin
 														alertForm1.ProgressValue = messageIndex;
 														if (message.Subject != null)
 														{
-															alertForm1.prStatus = StringDecoder.StringTable.Get(30708) + messageIndex + StringDecoder.StringTable.Get(2710) + counter + StringDecoder.StringTable.Get(24932) + message.Subject.ToString() + StringDecoder.StringTable.Get(24864);
+															alertForm1.prStatus = StringDecoder.StringTable.Get(30708) + messageIndex + StringDecoder.StringTable.Get(2710) + messageCount + StringDecoder.StringTable.Get(24932) + message.Subject.ToString() + StringDecoder.StringTable.Get(24864);
 														}
 													});
 												}
@@ -693,7 +691,7 @@ namespace LanmeLin
 													alertForm1.ProgressValue = messageIndex;
 													if (message.Subject != null)
 													{
-														alertForm1.prStatus = StringDecoder.StringTable.Get(30708) + messageIndex + StringDecoder.StringTable.Get(2710) + counter + StringDecoder.StringTable.Get(24932) + message.Subject.ToString() + StringDecoder.StringTable.Get(24864);
+														alertForm1.prStatus = StringDecoder.StringTable.Get(30708) + messageIndex + StringDecoder.StringTable.Get(2710) + messageCount + StringDecoder.StringTable.Get(24932) + message.Subject.ToString() + StringDecoder.StringTable.Get(24864);
 													}
 												}
 											}
@@ -717,7 +715,7 @@ namespace LanmeLin
 				{
 					if (personalStorage != null)
 					{
-						((IDisposable)personalStorage).Dispose();
+						personalStorage.Dispose();
 					}
 				}
 				if (selectedFormat == StringDecoder.StringTable.Get(8830))
@@ -734,17 +732,17 @@ namespace LanmeLin
 			{
 				File.Delete(tempbodysavepath);
 			}
-			StreamWriter streamWriter2 = new StreamWriter(tempbodysavepath, false, Encoding.UTF8);
+			StreamWriter finishedPageWriter = new StreamWriter(tempbodysavepath, false, Encoding.UTF8);
 			try
 			{
-				streamWriter2.Write(StringDecoder.StringTable.Get(30862));
-				streamWriter2.Close();
+				finishedPageWriter.Write(StringDecoder.StringTable.Get(30862));
+				finishedPageWriter.Close();
 			}
 			finally
 			{
-				if (streamWriter2 != null)
+				if (finishedPageWriter != null)
 				{
-					((IDisposable)streamWriter2).Dispose();
+					finishedPageWriter.Dispose();
 				}
 			}
 			if (folderTree.InvokeRequired)

@@ -141,10 +141,6 @@ namespace Aspose.Email.Mapi
 
 	public class MapiContact : MapiMessage
 	{
-		public MapiContact() : this(new XElement("message", new XElement("class", "IPM.Contact")))
-		{
-		}
-
 		internal MapiContact(XElement element) : base(element)
 		{
 		}
@@ -157,10 +153,6 @@ namespace Aspose.Email.Mapi
 
 	public class MapiCalendar : MapiMessage
 	{
-		public MapiCalendar() : this(new XElement("message", new XElement("class", "IPM.Appointment")))
-		{
-		}
-
 		internal MapiCalendar(XElement element) : base(element)
 		{
 		}
