@@ -343,7 +343,7 @@ namespace LanmeLin
       {
         Form1.HtmlConversion htmlConversion = new Form1.HtmlConversion();
         htmlConversion.conversion = rtfConversion;
-        htmlConversion.markupConverter = new MarkupConverter.MarkupConverter1();
+        htmlConversion.markupConverter = new MarkupConverter.MarkupConverter();
         if (this.previewBrowser.InvokeRequired)
         {
           WebBrowser previewBrowser = this.previewBrowser;

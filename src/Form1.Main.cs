@@ -256,7 +256,7 @@ namespace LanmeLin
 		private sealed class HtmlConversion
 		{
 			public RtfConversion conversion;
-			public MarkupConverter.MarkupConverter1 markupConverter;
+			public MarkupConverter.MarkupConverter markupConverter;
 
 			public void ConvertOnUiThread()
 			{
