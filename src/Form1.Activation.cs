@@ -346,15 +346,14 @@ namespace LanmeLin
         htmlConversion.markupConverter = new MarkupConverter.MarkupConverter();
         if (this.previewBrowser.InvokeRequired)
         {
-          WebBrowser previewBrowser = this.previewBrowser;
-          previewBrowser.Invoke(new MethodInvoker(htmlConversion.ConvertOnUiThread));
+          this.previewBrowser.Invoke(new MethodInvoker(htmlConversion.ConvertOnUiThread));
         }
         else
           rtfConversion.output = htmlConversion.markupConverter.ConvertRtfToHtml(rtfConversion.rtfString);
       }
       catch (Exception ex)
       {
-        int num = (int) MessageBox.Show(ex.Message, this.product.pd_title);
+        MessageBox.Show(ex.Message, this.product.pd_title);
       }
       return rtfConversion.output;
     }

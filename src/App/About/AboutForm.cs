@@ -299,20 +299,20 @@ namespace App.About {
 
         public string GetCopyright() {
             // get the copyright
-            object[] _AttributeByTypeValue = Assembly.GetExecutingAssembly().GetCustomAttributes(typeof(AssemblyCopyrightAttribute), false);
-            if (_AttributeByTypeValue.Length == 0){
+            object[] attributes = Assembly.GetExecutingAssembly().GetCustomAttributes(typeof(AssemblyCopyrightAttribute), false);
+            if (attributes.Length == 0){
                 return "";
             }
-            return ((AssemblyCopyrightAttribute)_AttributeByTypeValue[0]).Copyright;
+            return ((AssemblyCopyrightAttribute)attributes[0]).Copyright;
         }
         
         public string GetCompany() {
             // Get the company name from the AssemblyInfo.cs file.
-            object[] _AttributeByTypeValue = Assembly.GetExecutingAssembly().GetCustomAttributes(typeof(AssemblyCompanyAttribute), false);
-            if (_AttributeByTypeValue.Length == 0){
+            object[] attributes = Assembly.GetExecutingAssembly().GetCustomAttributes(typeof(AssemblyCompanyAttribute), false);
+            if (attributes.Length == 0){
                 return "";
             }
-            return ((AssemblyCompanyAttribute)_AttributeByTypeValue[0]).Company;
+            return ((AssemblyCompanyAttribute)attributes[0]).Company;
         }
 
         private void AboutForm_Load(object sender, EventArgs e) {
