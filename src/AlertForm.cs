@@ -16,7 +16,7 @@ namespace LanmeLin
 			InitializeComponent();
 		}
 
-		public string trailMessage1
+		public string trialMessage
 		{
 			get { return lblTrial.Text; }
 			set { lblTrial.Text = value; }

@@ -26,11 +26,11 @@ namespace LanmeLin
 				{
 					if (licenseStatus == StringDecoder.StringTable.Get(18260))
 					{
-						alertForm1.trailMessage1 = StringDecoder.StringTable.Get(30486);
+						alertForm1.trialMessage = StringDecoder.StringTable.Get(30486);
 					}
 					else
 					{
-						alertForm1.trailMessage1 = "";
+						alertForm1.trialMessage = "";
 					}
 					folderTree.Enabled = false;
 				});
@@ -39,22 +39,22 @@ namespace LanmeLin
 			{
 				if (licenseStatus == StringDecoder.StringTable.Get(18260))
 				{
-					alertForm1.trailMessage1 = StringDecoder.StringTable.Get(30486);
+					alertForm1.trialMessage = StringDecoder.StringTable.Get(30486);
 				}
 				else
 				{
-					alertForm1.trailMessage1 = "";
+					alertForm1.trialMessage = "";
 				}
 				folderTree.Enabled = false;
 			}
 			try
 			{
-				PersonalStorage personalStorage = (loadedPstFile = PersonalStorage.FromFile(strpath));
+				PersonalStorage personalStorage = (loadedPstFile = PersonalStorage.FromFile(mailboxPath));
 				try
 				{
 					if (selectedFormat == StringDecoder.StringTable.Get(8830))
 					{
-						convert(getPSTPath(outputPath), includeSubfolders);
+						CreateExportStore(getPSTPath(outputPath), includeSubfolders);
 						foreach (clsFolderList folderItem in folderList)
 						{
 							if (folderTree.InvokeRequired)
@@ -126,7 +126,7 @@ namespace LanmeLin
 												try
 												{
 													MapiMessage message = loadedPstFile.ExtractMessage(messageInfo);
-													MessageStore.AddMessage(message);
+													exportFolder.AddMessage(message);
 													if (folderTree.InvokeRequired)
 													{
 														folderTree.Invoke((MethodInvoker)delegate
@@ -720,7 +720,7 @@ namespace LanmeLin
 				}
 				if (selectedFormat == StringDecoder.StringTable.Get(8830))
 				{
-					EmptyFolderDeleted();
+					CloseExportStore();
 				}
 			}
 			catch (Exception ex)

@@ -16,7 +16,7 @@ namespace LanmeLin
 {
 	public partial class Form1
 	{
-		internal string strpath;
+		internal string mailboxPath;
 		internal PersonalStorage loadedPstFile;
 		internal List<clsFolderList> folderList = new List<clsFolderList>();
 		internal string selectedFormat;
@@ -31,7 +31,7 @@ namespace LanmeLin
 		internal Lisense license = new Lisense();
 		private string licenseFileText;
 		private string downloadQuery = ConfigurationManager.AppSettings["downloadQuery"];
-		private FolderInfo MessageStore;
+		private FolderInfo exportFolder;
 		private PersonalStorage exportStore;
 
 		public Form1()
@@ -62,7 +62,7 @@ namespace LanmeLin
 				MessageBox.Show(this, ex.Message, product.pd_title);
 				return;
 			}
-			strpath = path;
+			mailboxPath = path;
 			folderTree.Nodes.Clear();
 			folderList.Clear();
 			mailList.SetObjects(new object[0]);
@@ -149,7 +149,8 @@ namespace LanmeLin
 			return path;
 		}
 
-		private void convert(string path, bool subfolders)
+		// Creates the export's store; with subfolders, also checks each folder under a checked one.
+		private void CreateExportStore(string path, bool subfolders)
 		{
 			exportStore = PersonalStorage.Create(path, FileFormatVersion.Unicode);
 			if (subfolders)
@@ -172,7 +173,7 @@ namespace LanmeLin
 
 		private void CreateFolders(string fullPath)
 		{
-			MessageStore = FolderInPST(fullPath, null);
+			exportFolder = FolderInPST(fullPath, null);
 		}
 
 		// The folder of the export's store at fullPath; the missing ones on the way are made with containerClass.
@@ -184,7 +185,8 @@ namespace LanmeLin
 			return folder;
 		}
 
-		private void EmptyFolderDeleted()
+		// Drops the empty folders from the export's store and closes it.
+		private void CloseExportStore()
 		{
 			DeleteEmptyFolders(exportStore.RootFolder);
 			exportStore.Dispose();

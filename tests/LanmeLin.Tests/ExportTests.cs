@@ -142,7 +142,7 @@ public class ExportTests
 			string[] files = Directory.GetFiles(Helper.Export(form, "EML", "Big") + "/Big");
 			Assert.Equal(30, files.Length);
 			Assert.DoesNotContain(files, f => f.EndsWith("Mail 31.eml"));
-			Assert.Equal(StringDecoder.StringTable.Get(30486), form.alertForm1.trailMessage1);
+			Assert.Equal(StringDecoder.StringTable.Get(30486), form.alertForm1.trialMessage);
 			Assert.Contains("finished", File.ReadAllText(form.tempFolderPath + "finished.htm"));
 		}
 	}
